@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public class CameraMoveCutscenes : MonoBehaviour
+
+{
+    //Add the speed you want the camera would move.
+    //Size of the array has to be the same as the number of cheack points.
+    [SerializeField]
+    private float[] cameraSpeed;
+
+    //Camera stop points on the map.
+    public Transform[] cameraStop;
+
+    private int childCount; //Child object count in the gameobject.
+    private float startTime;
+    private float journeyLength;
+
+    //Stop position container
+    [SerializeField]
+    private GameObject checkPointList;
+
+    //Animation curve object
+    public AnimationCurve curve;
+
+    private int k = 0;
+    private int i = 0;
+
+
+    // Use this for initialization
+    void Start()
+
+    {
+        childCount = checkPointList.transform.childCount;
+
+        print (childCount);
+
+        cameraStop = new Transform[childCount];
+
+        for(int j = 0; j < childCount; j++)
+        {
+            if (checkPointList != null)
+            {
+                cameraStop [j] = checkPointList.transform.GetChild(j) ;
+
+            }
+
+        }
+
+
+    }
+
+    // Update is called once per frame
+    void Update()
+
+    {
+        if (k >= childCount - 1)
+        {
+            return;
+        }
+
+        if (i == k)
+        {
+            startTime = Time.time;
+            journeyLength = Vector3.Distance(cameraStop[k].position, cameraStop[k + 1].position);
+            i++;
+        }
+        // Move camera with cameraSpeed factor.
+        float distCovered = (Time.time - startTime) * cameraSpeed[k];
+        float fracJourney = distCovered / journeyLength;
+        transform.position = Vector3.Lerp(cameraStop[k].position, cameraStop[k+1].position,curve.Evaluate(fracJourney));
+
+        //Move to camera stop with the speed
+        if (transform.position == cameraStop[i].position)
+        {
+            k = k + 1; //Move the array up the tree.
+
+            if (k == childCount - 1)
+            {
+                OnCutSceneEnd();
+            }
+        }
+
+
+    }
+
+    public void OnCutSceneEnd()
+    {
+        LevelInGameManager.Instance.CompleteLevel();
+
+    }
+}
