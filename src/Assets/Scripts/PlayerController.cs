@@ -168,6 +168,7 @@ public class PlayerController : MonoBehaviour {
     {
         if (platform != null)
         {
+            transform.position = platform.position + platPos;
         }
     }
 
