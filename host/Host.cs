@@ -93,9 +93,10 @@ public static class Host
             return;
         }
         screen.Append(new string(' ', 2 * depth)).Append(g.name).Append(' ').Append(t.position);
-        if (t.localRotation.eulerAngles != Vector3.zero)
+        Vector3 angles = t.localRotation.eulerAngles;
+        if (angles != Vector3.zero)
         {
-            screen.Append(" rotation ").Append(t.localRotation.eulerAngles);
+            screen.Append(" rotation ").Append(angles);
         }
         Text text = g.GetComponent<Text>();
         if (text != null)

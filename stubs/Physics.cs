@@ -10,12 +10,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector3 center;
 
-        // It counts only while its object is active.
-        internal bool Counts
-        {
-            get { return !destroyed && gameObject.activeInHierarchy; }
-        }
-
         internal virtual Vector3 Size
         {
             get { return Vector3.zero; }
@@ -89,9 +83,10 @@ namespace UnityEngine
         const float Gravity = -9.81f;
         const float Skin = 1e-4f;
 
+        // A collider counts only while its object is active; destroyed ones have left the hierarchy.
         static Collider[] Colliders()
         {
-            return Engine.Hierarchy().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Counts).ToArray();
+            return Engine.Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).ToArray();
         }
 
         static float[] Overlap(Collider a, Collider b)
