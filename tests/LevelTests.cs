@@ -78,6 +78,10 @@ public class LevelTests : GameTest
         Assert.InRange((float)player.anim.parameters["VelocityY"], 0, 4.5f);
         Run("wait 2");
         Assert.True(player.isGrounded);
+        GameManager.Instance.wallMask = 0;
+        Run("wait 0.02");
+        Assert.True(player.isGrounded);
+        GameManager.Instance.wallMask = 1 << Scenes.Solid;
 
         Run("wait 3.1 LeftArrow", "wait 0.02 Space");
         Assert.True(player.isCeiling);

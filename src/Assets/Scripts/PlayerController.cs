@@ -111,7 +111,7 @@ public class PlayerController : MonoBehaviour {
         {
             Ray ray = new Ray(new Vector3(transform.position.x - col.radius + i * rayGap, transform.position.y + col.height / 2, transform.position.z), -Vector3.up);
             RaycastHit hit;
-            if (Physics.Raycast(ray, out hit, col.height / 2 + 0.1f, GameManager.Instance.wallMask))
+            if (Physics.Raycast(ray, out hit, col.height / 2 + 0.1f, GameManager.Instance.groundMask))
             {
                 if (!hit.collider.isTrigger)
                 {
