@@ -90,10 +90,10 @@ public class LevelInGameManager : MonoBehaviour
         }
 
         completed = true;
-        StartCoroutine(CompleteLevel_2());
+        StartCoroutine(DelayedCompleteLevel());
     }
 
-    IEnumerator CompleteLevel_2()
+    IEnumerator DelayedCompleteLevel()
     {
         Utility.ScreenFader.FadeOut(2.8f, Color.black);
 
