@@ -22,8 +22,8 @@ public class CameraMoveCutscenes : MonoBehaviour
     //Animation curve object
     public AnimationCurve curve;
 
-    private int k = 0;
-    private int i = 0;
+    private int actualStop = 0;
+    private int nextStop = 0;
 
 
     // Use this for initialization
@@ -53,28 +53,28 @@ public class CameraMoveCutscenes : MonoBehaviour
     void Update()
 
     {
-        if (k >= childCount - 1)
+        if (actualStop >= childCount - 1)
         {
             return;
         }
 
-        if (i == k)
+        if (nextStop == actualStop)
         {
             startTime = Time.time;
-            journeyLength = Vector3.Distance(cameraStop[k].position, cameraStop[k + 1].position);
-            i++;
+            journeyLength = Vector3.Distance(cameraStop[actualStop].position, cameraStop[actualStop + 1].position);
+            nextStop++;
         }
         // Move camera with cameraSpeed factor.
-        float distCovered = (Time.time - startTime) * cameraSpeed[k];
+        float distCovered = (Time.time - startTime) * cameraSpeed[actualStop];
         float fracJourney = distCovered / journeyLength;
-        transform.position = Vector3.Lerp(cameraStop[k].position, cameraStop[k+1].position,curve.Evaluate(fracJourney));
+        transform.position = Vector3.Lerp(cameraStop[actualStop].position, cameraStop[actualStop+1].position,curve.Evaluate(fracJourney));
 
         //Move to camera stop with the speed
-        if (transform.position == cameraStop[i].position)
+        if (transform.position == cameraStop[nextStop].position)
         {
-            k = k + 1; //Move the array up the tree.
+            actualStop = actualStop + 1; //Move the array up the tree.
 
-            if (k == childCount - 1)
+            if (actualStop == childCount - 1)
             {
                 OnCutSceneEnd();
             }
