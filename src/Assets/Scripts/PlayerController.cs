@@ -87,7 +87,7 @@ public class PlayerController : MonoBehaviour {
         }
 
         // Sufit
-        rayGap = rayGap = col.radius / (ceilingRays - 1);
+        rayGap = col.radius / (ceilingRays - 1);
         isCeiling = false;
         for (int i = 0; i < wallRays; i++)
         {
@@ -105,7 +105,7 @@ public class PlayerController : MonoBehaviour {
 
         // Ziemia
 
-        rayGap = rayGap = col.radius / (groundRays - 1);
+        rayGap = col.radius / (groundRays - 1);
         isGrounded = false;
         for (int i = 0; i < wallRays; i++)
         {
