@@ -29,7 +29,7 @@ public class II_Door : InteractiveItem
     {
         base.UseItem(data, usedByPlayer);
 
-        bool open0 = open;
+        bool wasOpen = open;
 
         if (data == null || (data.GetType() != typeof(bool) && data.GetType() != typeof(int)))
         {
@@ -69,7 +69,7 @@ public class II_Door : InteractiveItem
             lastUseTime = Time.time;
         }
 
-        if (open0 != open)
+        if (wasOpen != open)
         {
             PlaySound();
         }

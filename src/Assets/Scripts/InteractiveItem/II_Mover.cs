@@ -75,10 +75,10 @@ public class II_Mover : InteractiveItem
 
             travelTime = 0;
 
-            int g = goingFromZero ? 1 : -1;
+            int direction = goingFromZero ? 1 : -1;
 
             actualCP = nextCP;
-            nextCP += g;
+            nextCP += direction;
             if(nextCP < 0)
             {
                 if (bounceAtTheEnd)
@@ -117,10 +117,10 @@ public class II_Mover : InteractiveItem
         checkpoints = new List<II_MoverCheckpoint>();
         for (int x = 0; x < checkpointsContener.childCount; x++)
         {
-            II_MoverCheckpoint tp = checkpointsContener.GetChild(x).GetComponent<II_MoverCheckpoint>();
-            if (tp != null)
+            II_MoverCheckpoint checkpoint = checkpointsContener.GetChild(x).GetComponent<II_MoverCheckpoint>();
+            if (checkpoint != null)
             {
-                checkpoints.Add(tp);
+                checkpoints.Add(checkpoint);
             }
         }
 

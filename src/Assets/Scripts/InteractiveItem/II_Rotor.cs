@@ -52,7 +52,7 @@ public class II_Rotor : InteractiveItem
     {
         base.UseItem(data, usedByPlayer);
 
-        bool inUse0 = inUse;
+        bool wasInUse = inUse;
 
         if (data != null && data.GetType() == typeof(int))
         {
@@ -75,7 +75,7 @@ public class II_Rotor : InteractiveItem
             inUse = inUse ? false : true;
         }
 
-        if(!inUse0 && inUse)
+        if(!wasInUse && inUse)
         {
             startTime = 0;
         }

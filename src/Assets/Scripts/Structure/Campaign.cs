@@ -57,12 +57,12 @@ public class Campaign : MonoBehaviour
         levels = new List<Level>();
         for (int x = 0; x < levelContainer.childCount; x++)
         {
-            Level tf = levelContainer.GetChild(x).GetComponent<Level>();
+            Level level = levelContainer.GetChild(x).GetComponent<Level>();
 
-            if(tf != null)
+            if(level != null)
             {
-                tf.campaign = this;
-                levels.Add(tf);
+                level.campaign = this;
+                levels.Add(level);
             }
         }
     }

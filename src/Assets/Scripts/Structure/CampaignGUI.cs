@@ -57,11 +57,11 @@ public class CampaignGUI : MonoBehaviour
         levels = new List<LevelGUI>();
         for(int x = 0; x < levelContainer.childCount; x++)
         {
-            LevelGUI tf = levelContainer.GetChild(x).GetComponent<LevelGUI>();
+            LevelGUI levelGUI = levelContainer.GetChild(x).GetComponent<LevelGUI>();
 
-            if (tf != null)
+            if (levelGUI != null)
             {
-                levels.Add(tf);
+                levels.Add(levelGUI);
             }
         }
 

@@ -38,12 +38,12 @@ public class CampaignManager : MonoBehaviour
         campaigns = new List<Campaign>();
         for(int x = 0; x < campaignContainer.childCount; x++)
         {
-            Campaign tf = campaignContainer.GetChild(x).GetComponent<Campaign>();
+            Campaign campaign = campaignContainer.GetChild(x).GetComponent<Campaign>();
 
-            if(tf != null)
+            if(campaign != null)
             {
-                campaigns.Add(tf);
-                tf.UpdateList();
+                campaigns.Add(campaign);
+                campaign.UpdateList();
             }
         }
     }
